@@ -20,7 +20,7 @@ namespace XmlValidator
         }
 
         [DllExport("validate_file_path",
-                    CallingConvention = global::System.Runtime.InteropServices.CallingConvention.StdCall)]
+                    CallingConvention = CallingConvention.StdCall)]
         public static int ValidateFilePath(
             [MarshalAs(UnmanagedType.LPWStr)]string xml_file_path,
             [MarshalAs(UnmanagedType.LPWStr)]string xsd_file_path,
@@ -36,7 +36,7 @@ namespace XmlValidator
         }
 
         [DllExport("validate_file_content",
-                    CallingConvention = global::System.Runtime.InteropServices.CallingConvention.StdCall)]
+                    CallingConvention = CallingConvention.StdCall)]
         public static int ValidateFileContent(
             [MarshalAs(UnmanagedType.LPWStr)]string xml_file_content,
             [MarshalAs(UnmanagedType.LPWStr)]string xsd_file_path,
