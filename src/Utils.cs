@@ -73,7 +73,7 @@ namespace XmlValidator
                 // Same codes as ValidateFilePath: 0 valid, -100 instance invalid, -200 schema
                 // error, -300 other.
                 using (var textReader = new StringReader(xml_file_content))
-                using (var reader = XmlReader.Create(textReader , Configure(new Uri(xsd_file_uri))))
+                using (var reader = XmlReader.Create(textReader, Configure(new Uri(xsd_file_uri))))
                 {
                     var document = new XmlDocument();
                     document.Load(reader);
